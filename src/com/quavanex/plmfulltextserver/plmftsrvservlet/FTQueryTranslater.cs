@@ -1,0 +1,338 @@
+using System;
+using System.Collections;
+using java.lang;
+using java.util;
+using com.ms.vjsharp.cor;
+using com.ms.vjsharp.lang;
+using com.ms.vjsharp.util;
+
+namespace com.quavanex.plmfulltextserver.plmftsrvservlet
+{
+    public class FTQueryTranslater
+    {
+        
+        public const string sqlTemplQueryStart = ((string)"select Path from scope() where CONTAINS(Contents, \'");
+        
+        public const string sqlTemplQueryEnd = ((string)"\') order by rank desc");
+        
+        public const string parseError = ((string)"Unmatched brackets / braces at position ");
+        
+        private bool _bTest = false;
+        
+        private static FTQueryTranslater _singleton = null;
+        
+        private const char _space = ((char)32);
+        
+        private const char _quote = ((char)34);
+        
+        private const char _wordSep = ((char)39);
+        
+        private static readonly char[] _simpleTokens = new char[] { _space, _quote, _wordSep, ((char)43), ((char)124), ((char)126), ((char)40), ((char)123), ((char)91), ((char)41), ((char)125), ((char)93) };
+        
+        private static readonly int[] _IndexesS = new int[] { 0, 1, 2, 3, 4, 5, -1, -1, -1, -1, -1, -1 };
+        
+        private string[] _complexTokens = new string[] { "and", "AND", "or", "OR", "not", "NOT" };
+        
+        private static readonly int[] _indexesC = new int[] { 6, 6, 7, 7, 8, 8 };
+        
+        private static string[] translatedTokens = new string[] { " ", "\"", "\'", "+", "|", "", "(", "{", "[", ")", "}", "]" };
+        
+        public static FTQueryTranslater getTranslater(bool bTest)
+        {
+            if (null == _singleton)
+                _singleton = new com.quavanex.plmfulltextserver.plmftsrvservlet.FTQueryTranslater(bTest);
+            return _singleton;
+        }
+        
+        public FTQueryTranslater()
+        {
+        }
+        
+        public FTQueryTranslater(bool test)
+        {
+            _bTest = test;
+        }
+        
+        [JavaThrownExceptions("1;java/text/ParseException;")]
+        public virtual string translateIncomingQuery(string iQuery)
+        {
+            bool v = true;
+            
+            com.quavanex.plmfulltextserver.plmftsrvservlet.FTQueryTranslater u = this;
+            
+            int a = StringImpl.length(iQuery);
+            
+            int b = 0;
+            
+            StringBuffer c = new StringBuffer();
+            
+            StringBuffer d = new StringBuffer(Utilities.doubleToInt(1.5 * a) + 72);
+            
+            d.append(sqlTemplQueryStart);
+            
+            Vector e = new Vector();
+            
+            bool f = false;
+            
+            int g = StringImpl.length(iQuery);
+            
+            int h = -1;
+            
+            for (int i = 0; i < g; i++)
+            {
+                char j = StringImpl.charAt(iQuery, i);
+                
+                if (j == _wordSep)
+                {
+                    // Simple quotes counter : each pair of quote count for one wordsep
+                    f ^= v;
+                }
+                else
+                {
+                    h = u.isOpeningChar(j);
+                    
+                    if (h != -1)
+                    {
+                        // Stack les opening chars
+                        e.addElement(new Integer(h));
+                        h = -1;
+                    }
+                    else
+                    {
+                        h = u.isClosingChar(j);
+                        
+                        if (h != -1)
+                        {
+                            if (e.size() == 0)
+                                throw new java.text.ParseException(new StringBuffer().append(parseError).append(Integer.toString(i)).ToString(), i);
+                            
+                            if (h == ((Integer) e.lastElement()).intValue() + 3)
+                            {
+                                // On depile
+                                int k = e.size() - 1;
+                                
+                                e.removeElementAt(k);
+                            }
+                            else
+                            {
+                                e.removeAllElements();
+                                
+                                throw new java.text.ParseException(parseError, i);
+                            }
+                        }
+                    }
+                }
+            }
+            
+            e.removeAllElements();
+            
+            if (f == true)
+            {
+                throw new java.text.ParseException(new StringBuffer().append(parseError).append(Integer.toString(g)).ToString(), g);
+            }
+            
+            f = false;
+            
+            char l = _space; // ASCII 32 = ' ' char
+            int m = -1;
+            bool n = false;
+            
+            for (int o = 0; o < g; o++)
+            {
+                char p = StringImpl.charAt(iQuery, o);
+                
+                if (p == _wordSep)
+                {
+                    f ^= v;
+                    
+                    if (!f)
+                    {
+                        d.append(_quote); // Append "
+                        d.append(c.ToString());
+                        d.append(_quote); // Append "
+                        c = new StringBuffer();
+                        b++;
+                    }
+                    else if (c.length() > 0)
+                    {
+                        d.append(c);
+                        c = new StringBuffer();
+                    }
+                }
+                else if (p == _space)
+                {
+                    if (f)
+                    {
+                        c.append(p);
+                    }
+                    else if ((l != _space) && (!n))
+                    {
+                        if (c.length() > 0)
+                        {
+                            m = u.isOperator(c.ToString());
+                            
+                            if (m != -1)
+                            {
+                                int q = _indexesC[m];
+                                
+                                string r = translatedTokens[q];
+                                
+                                n = true;
+                                
+                                d.append(r);
+                            }
+                            else
+                            {
+                                d.append(_quote); // Append "
+                                d.append(c.ToString());
+                                d.append(_quote); // Append "
+                            }
+                            
+                            b++;
+                            
+                            c = new StringBuffer();
+                        }
+                        else
+                        {
+                            n = false;
+                            
+                            d.append(_space); // Append ' ' ASCII 32
+                        }
+                    }
+                }
+                else
+                {
+                    m = u.isSimpleOperator(p);
+                    
+                    if (m != -1)
+                    {
+                        int s = _IndexesS[m];
+                        
+                        string t = translatedTokens[s];
+                        
+                        if ((s == 2) && (f != false))
+                        {
+                            c.append(p);
+                        }
+                        else if ((s == 5))
+                        {
+                            c.append(t);
+                        }
+                        else
+                        {
+                            if (l != _space)
+                            {
+                                d.append(_quote); // Append "
+                                d.append(c.ToString());
+                                d.append(_quote); // Append "
+                            }
+                            
+                            d.append(t);
+                            
+                            c = new StringBuffer();
+                        }
+                    }
+                    else if (p != _wordSep)
+                        c.append(p);
+                }
+                
+                l = p;
+            }
+            
+            if (c.length() > 0)
+            {
+                d.append(_quote); // Append "
+                d.append(c);
+                d.append(_quote); // Append "
+            }
+            
+            d.append(sqlTemplQueryEnd);
+            
+            if (_bTest == true)
+            {
+                u.dumpTranslatedQuery(java.lang.System.@out);
+            }
+            
+            return d.ToString();
+        }
+        
+        private int isClosingChar(char car)
+        {
+            int a = -1;
+            
+            for (int b = 9; (b < 12) && (a == -1); b++)
+            {
+                
+                if (car == _simpleTokens[b])
+                {
+                    a = b;
+                }
+            }
+            
+            return a;
+        }
+        
+        private int isOpeningChar(char car)
+        {
+            int a = -1;
+            
+            for (int b = 6; (b < 9) && (a == -1); b++)
+            {
+                
+                if (car == _simpleTokens[b])
+                {
+                    a = b;
+                }
+            }
+            
+            return a;
+        }
+        
+        private void dumpTranslatedQuery(java.io.PrintStream @out)
+        {
+        }
+        
+        private int isOperator(string iString)
+        {
+            int a = -1;
+            
+            for (int b = 0; (b < _complexTokens.Length) && (a == -1); b++)
+            {
+                if (iString.Equals(_complexTokens[b]))
+                    a = b;
+            }
+            
+            return a;
+        }
+        
+        private int isSimpleOperator(char car)
+        {
+            int a = -1;
+            
+            for (int b = 0; (b < _simpleTokens.Length) && (a == -1); b++)
+            {
+                
+                if (car == _simpleTokens[b])
+                {
+                    a = b;
+                }
+            }
+            
+            return a;
+        }
+        
+        [JavaThrownExceptions("1;java/lang/CloneNotSupportedException;")]
+        [JavaFlags(4227077)]
+        public virtual object MemberwiseClone()
+        {
+            ObjectImpl.clone(this);
+            return base.MemberwiseClone();
+        }
+        
+        [JavaFlags(4227073)]
+        public override string ToString()
+        {
+            return ObjectImpl.jloToString(this);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using java.lang;
+using com.ms.vjsharp.cor;
+using com.ms.vjsharp.lang;
+using com.ms.vjsharp.util;
+
+namespace com.quavanex.plmfulltextserver.plmftsrvservlet
+{
+    public class FullTextServlet : com.quavanex.catjsystem.CATServlet
+    {
+        
+        private string _japWords;
+        
+        private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace;
+        
+        [JavaThrownExceptions("1;java/lang/Exception;")]
+        private void ping(string iCatalog)
+        {
+            com.quavanex.catjsystem.catjdbc.Connection a = null;
+            
+            com.quavanex.catjsystem.catjdbc.Statement b = null;
+            
+            try
+            {
+                StringBuffer c = new StringBuffer("jdbc:mis:");
+                
+                c.append(iCatalog);
+                
+                a = com.quavanex.catjsystem.catjdbc.DriverManager.getConnection(c.ToString(), "", "");
+                
+                b = a.createStatement();
+                
+                string d = "select Path from scope() where FREETEXT(Contents, \'zorglub\')";
+                
+                b.executeQuery(StringImpl.toString(d));
+            }
+            finally
+            {
+                if (null != b)
+                    b.close();
+                if (null != a)
+                    a.close();
+            }
+        }
+        
+        public FullTextServlet()
+        {
+            this._japWords = null;
+        }
+        
+        [JavaFlags(4227077)]
+        [JavaThrownExceptions("1;java/lang/CloneNotSupportedException;")]
+        public override object MemberwiseClone()
+        {
+            ObjectImpl.clone(this);
+            return base.MemberwiseClone();
+        }
+        
+        [JavaFlags(4227073)]
+        public override string ToString()
+        {
+            return ObjectImpl.jloToString(this);
+        }
+    }
+}
