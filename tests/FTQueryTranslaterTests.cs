@@ -1,3 +1,5 @@
+using System.IO;
+using System.Text;
 using com.quavanex.plmfulltextserver.plmftsrvservlet;
 using Xunit;
 
@@ -18,6 +20,39 @@ namespace PlmFullTextServer.Tests
             var e = Assert.Throws<java.text.ParseException>(() => FTQueryTranslater.getTranslater(false).translateIncomingQuery("a)"));
             Assert.Equal("Unmatched brackets / braces at position 1", e.Message);
             Assert.Equal(1, e.getErrorOffset());
+        }
+
+        [Theory]
+        [InlineData("(a or b) and c", "(\"a\"|\"b\")&\"c\"")]
+        [InlineData("x and y or z", "\"x\"&\"y\"|\"z\"")]
+        [InlineData("cat not dog", "\"cat\"&!\"dog\"")]
+        [InlineData("{x} [y]", "{\"x\"}[\"y\"]")]
+        [InlineData("a+(b)", "\"a\"+(\"b\")")]
+        [InlineData("hello world", "\"hello\"\"world\"")]
+        public void TranslatesOperatorsBracketsAndWords(string query, string contents)
+        {
+            string statement = FTQueryTranslater.getTranslater(false).translateIncomingQuery(query);
+            string start = FTQueryTranslater.sqlTemplQueryStart, end = FTQueryTranslater.sqlTemplQueryEnd;
+            Assert.StartsWith(start, statement);
+            Assert.EndsWith(end, statement);
+            Assert.Equal(contents, statement.Substring(start.Length, statement.Length - start.Length - end.Length).Replace(" ", ""));
+        }
+
+        [Fact]
+        public void TestModePrintsTheStatementOnSystemOut()
+        {
+            var printed = new MemoryStream();
+            java.io.PrintStream console = java.lang.System.@out;
+            java.lang.System.@out = new java.io.PrintStream(printed, Encoding.UTF8);
+            try
+            {
+                string statement = new FTQueryTranslater(true).translateIncomingQuery("fox");
+                Assert.Equal(statement + System.Environment.NewLine, Encoding.UTF8.GetString(printed.ToArray()));
+            }
+            finally
+            {
+                java.lang.System.@out = console;
+            }
         }
     }
 }

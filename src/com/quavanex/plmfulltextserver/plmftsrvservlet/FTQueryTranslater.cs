@@ -29,13 +29,13 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
         
         private static readonly char[] _simpleTokens = new char[] { _space, _quote, _wordSep, ((char)43), ((char)124), ((char)126), ((char)40), ((char)123), ((char)91), ((char)41), ((char)125), ((char)93) };
         
-        private static readonly int[] _IndexesS = new int[] { 0, 1, 2, 3, 4, 5, -1, -1, -1, -1, -1, -1 };
+        private static readonly int[] _IndexesS = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11 };
         
         private string[] _complexTokens = new string[] { "and", "AND", "or", "OR", "not", "NOT" };
         
-        private static readonly int[] _indexesC = new int[] { 6, 6, 7, 7, 8, 8 };
+        private static readonly int[] _indexesC = new int[] { 12, 12, 4, 4, 13, 13 };
         
-        private static string[] translatedTokens = new string[] { " ", "\"", "\'", "+", "|", "", "(", "{", "[", ")", "}", "]" };
+        private static string[] translatedTokens = new string[] { " ", "\"", "\'", "+", "|", "", "(", "{", "[", ")", "}", "]", "&", "&!" };
         
         public static FTQueryTranslater getTranslater(bool bTest)
         {
@@ -165,7 +165,7 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
                     {
                         c.append(p);
                     }
-                    else if ((l != _space) && (!n))
+                    else if (l != _space)
                     {
                         if (c.length() > 0)
                         {
@@ -220,7 +220,7 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
                         }
                         else
                         {
-                            if (l != _space)
+                            if ((l != _space) && (c.length() > 0))
                             {
                                 d.append(_quote); // Append "
                                 d.append(c.ToString());
@@ -250,7 +250,7 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
             
             if (_bTest == true)
             {
-                u.dumpTranslatedQuery(java.lang.System.@out);
+                u.dumpTranslatedQuery(java.lang.System.@out, d.ToString());
             }
             
             return d.ToString();
@@ -288,8 +288,9 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
             return a;
         }
         
-        private void dumpTranslatedQuery(java.io.PrintStream @out)
+        private void dumpTranslatedQuery(java.io.PrintStream @out, string iStatement)
         {
+            @out.println(iStatement);
         }
         
         private int isOperator(string iString)
