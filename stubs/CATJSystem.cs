@@ -12,6 +12,8 @@ namespace com.quavanex.catjsystem
 {
     public abstract class CATServlet
     {
+        public abstract void doGet(javax.servlet.http.HttpServletRequest request, javax.servlet.http.HttpServletResponse response);
+
         public virtual new object MemberwiseClone()
         {
             return base.MemberwiseClone();
@@ -59,9 +61,7 @@ namespace com.quavanex.catjsystem.catjdbc
 
     public class Statement
     {
-        private static readonly Regex freeText = new Regex(@"^select Path from scope\(\) where FREETEXT\(Contents, '(.*)'\)$");
-
-        private static readonly Regex contains = new Regex(@"^select Path from scope\(\) where CONTAINS\(Contents, '(.*)'\) order by rank desc$");
+        private static readonly Regex statement = new Regex(@"^select Path from scope\(\) where (FREETEXT|CONTAINS)\(Contents, '(.*)'\)( order by rank desc)?$");
 
         private readonly string _folder;
 
@@ -70,21 +70,15 @@ namespace com.quavanex.catjsystem.catjdbc
         // The paths of the files under the catalog's folder that match, best rank first.
         public ResultSet executeQuery(string sql)
         {
-            Match m;
-            ContentQuery query;
-            if ((m = freeText.Match(sql)).Success)
-                query = ContentQuery.FreeText(m.Groups[1].Value);
-            else if ((m = contains.Match(sql)).Success)
-                query = ContentQuery.Contains(m.Groups[1].Value);
-            else
+            Match m = statement.Match(sql);
+            if (!m.Success)
                 throw new ArgumentException("Unsupported statement: " + sql);
+            var query = new ContentQuery(m.Groups[2].Value, m.Groups[1].Value == "FREETEXT");
+            query.Matches(new string[0]); // a malformed query throws, files or not
             var rows = new List<KeyValuePair<string, int>>();
             foreach (string file in Directory.GetFiles(_folder, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
-            {
-                string[] words = ContentQuery.Words(File.ReadAllText(file));
-                if (query.Matches(words))
-                    rows.Add(new KeyValuePair<string, int>(file, query.Rank(words)));
-            }
+                if (query.Matches(ContentQuery.Words(File.ReadAllText(file))))
+                    rows.Add(new KeyValuePair<string, int>(file, query.Rank));
             return new ResultSet(rows.OrderByDescending(r => r.Value).Select(r => r.Key).ToList());
         }
 
@@ -101,26 +95,30 @@ namespace com.quavanex.catjsystem.catjdbc
 
         public bool next() { return ++_row < _paths.Count; }
 
-        // Column 1 is Path, the only column selected.
-        public string getString(int column)
-        {
-            if (column != 1)
-                throw new ArgumentOutOfRangeException(nameof(column), "Path is the only column");
-            return _paths[_row];
-        }
+        // Column 1, Path, is the only column.
+        public string getString(int column) { return _paths[_row]; }
     }
 
-    // An Indexing Service content query over a file's words: FREETEXT's words (any of them), or CONTAINS's
+    // An Indexing Service content query, evaluated on a file's words: FREETEXT's words (any of them), or CONTAINS's
     // "phrases" joined by & or + (and), | (or), &! (and not), side by side (and), grouped in ( ), { } or [ ].
     internal class ContentQuery
     {
-        private readonly List<string[]> _terms = new List<string[]>();
+        private readonly string _text;
 
-        private Func<string[], bool> _matches;
+        private readonly bool _freeText;
 
-        private string _text;
+        private string[] _words;
 
         private int _at;
+
+        // How many times the query's words or phrases occur in the words last matched.
+        public int Rank;
+
+        public ContentQuery(string text, bool freeText)
+        {
+            _text = text;
+            _freeText = freeText;
+        }
 
         // A text's words, case aside: punctuation, quotes included, only separates them.
         public static string[] Words(string text)
@@ -128,74 +126,62 @@ namespace com.quavanex.catjsystem.catjdbc
             return Regex.Split(text.ToLowerInvariant(), @"[^\p{L}\p{N}]+").Where(w => w.Length > 0).ToArray();
         }
 
-        public static ContentQuery FreeText(string text)
+        public bool Matches(string[] words)
         {
-            var query = new ContentQuery();
-            foreach (string word in Words(text))
-                query._terms.Add(new[] { word });
-            query._matches = words => query._terms.Any(t => Count(words, t) > 0);
-            return query;
+            _words = words;
+            _at = 0;
+            Rank = 0;
+            if (_freeText)
+                return Words(_text).Count(w => Occurs(new[] { w })) > 0;
+            bool match = Or();
+            if (Peek() != '\0')
+                throw Error();
+            return match;
         }
 
-        public static ContentQuery Contains(string text)
-        {
-            var query = new ContentQuery { _text = text };
-            query._matches = query.Or();
-            if (query.Peek() != '\0')
-                throw query.Error();
-            return query;
-        }
-
-        public bool Matches(string[] words) { return _matches(words); }
-
-        // How many times the query's words or phrases occur in the file.
-        public int Rank(string[] words) { return _terms.Sum(t => Count(words, t)); }
-
-        private static int Count(string[] words, string[] phrase)
+        private bool Occurs(string[] phrase)
         {
             int n = 0;
-            for (int i = 0; phrase.Length > 0 && i + phrase.Length <= words.Length; i++)
-                if (words.Skip(i).Take(phrase.Length).SequenceEqual(phrase))
+            for (int i = 0; phrase.Length > 0 && i + phrase.Length <= _words.Length; i++)
+                if (_words.Skip(i).Take(phrase.Length).SequenceEqual(phrase))
                     n++;
-            return n;
+            Rank += n;
+            return n > 0;
         }
 
-        private Func<string[], bool> Or()
+        // Every term is evaluated, for the rank: no short-circuit.
+        private bool Or()
         {
-            Func<string[], bool> left = And();
+            bool match = And();
             while (Take('|'))
-            {
-                Func<string[], bool> l = left, r = And();
-                left = w => l(w) || r(w);
-            }
-            return left;
+                match |= And();
+            return match;
         }
 
-        private Func<string[], bool> And()
+        private bool And()
         {
-            Func<string[], bool> left = Term();
+            bool match = Term();
             while (true)
             {
-                bool not = false;
                 if (Take('&') || Take('+'))
-                    not = Take('!');
-                else if ("\"({[".IndexOf(Peek()) < 0)
-                    return left;
-                Func<string[], bool> l = left, r = Term();
-                left = not ? w => l(w) && !r(w) : w => l(w) && r(w);
+                    match &= Take('!') ? !Term() : Term();
+                else if ("\"({[".IndexOf(Peek()) >= 0)
+                    match &= Term();
+                else
+                    return match;
             }
         }
 
-        private Func<string[], bool> Term()
+        private bool Term()
         {
             int group = "({[".IndexOf(Peek());
             if (group >= 0)
             {
                 _at++;
-                Func<string[], bool> inner = Or();
+                bool match = Or();
                 if (!Take(")}]"[group]))
                     throw Error();
-                return inner;
+                return match;
             }
             if (!Take('"'))
                 throw Error();
@@ -209,9 +195,7 @@ namespace com.quavanex.catjsystem.catjdbc
                     break;
                 _at++; // a doubled quote inside a phrase stands for one quote
             }
-            string[] phrase = Words(_text.Substring(start, _at - 1 - start));
-            _terms.Add(phrase);
-            return w => Count(w, phrase) > 0;
+            return Occurs(Words(_text.Substring(start, _at - 1 - start)));
         }
 
         // The next character that is not white space, '\0' at the end.

@@ -31,11 +31,8 @@ namespace PlmFullTextServer.Tests
         [InlineData("hello world", "\"hello\"\"world\"")]
         public void TranslatesOperatorsBracketsAndWords(string query, string contents)
         {
-            string statement = FTQueryTranslater.getTranslater(false).translateIncomingQuery(query);
-            string start = FTQueryTranslater.sqlTemplQueryStart, end = FTQueryTranslater.sqlTemplQueryEnd;
-            Assert.StartsWith(start, statement);
-            Assert.EndsWith(end, statement);
-            Assert.Equal(contents, statement.Substring(start.Length, statement.Length - start.Length - end.Length).Replace(" ", ""));
+            string statement = FTQueryTranslater.sqlTemplQueryStart + contents + FTQueryTranslater.sqlTemplQueryEnd;
+            Assert.Equal(statement.Replace(" ", ""), FTQueryTranslater.getTranslater(false).translateIncomingQuery(query).Replace(" ", ""));
         }
 
         [Fact]

@@ -8,7 +8,7 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
     {
         public const string ping = ((string)"ping");
         
-        public const string txtplain = ((string)"text//plain");
+        public const string txtplain = ((string)"text/plain");
         
         public const string U8 = ((string)"UTF8");
         
