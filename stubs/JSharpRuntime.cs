@@ -99,6 +99,12 @@ namespace java.lang
         public static java.io.PrintStream @out = new java.io.PrintStream(Console.OpenStandardOutput(), Console.OutputEncoding);
     }
 
+    // java.lang.Exception, the base of the Java exceptions below.
+    public class Exception : global::System.Exception
+    {
+        public Exception(string message) : base(message) { }
+    }
+
     public class CloneNotSupportedException : Exception
     {
         public CloneNotSupportedException(string message) : base(message) { }
@@ -149,7 +155,7 @@ namespace java.io
 
 namespace java.text
 {
-    public class ParseException : Exception
+    public class ParseException : java.lang.Exception
     {
         private readonly int _errorOffset;
 

@@ -20,6 +20,8 @@ namespace PlmFullTextServer.Tests
             var e = Assert.Throws<java.text.ParseException>(() => FTQueryTranslater.getTranslater(false).translateIncomingQuery("a)"));
             Assert.Equal("Unmatched brackets / braces at position 1", e.Message);
             Assert.Equal(1, e.getErrorOffset());
+            e = Assert.Throws<java.text.ParseException>(() => FTQueryTranslater.getTranslater(false).translateIncomingQuery("(a]"));
+            Assert.Equal("Unmatched brackets / braces at position 2", e.Message);
         }
 
         [Theory]

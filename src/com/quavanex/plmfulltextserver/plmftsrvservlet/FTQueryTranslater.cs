@@ -117,7 +117,7 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
                             {
                                 e.removeAllElements();
                                 
-                                throw new java.text.ParseException(parseError, i);
+                                throw new java.text.ParseException(new StringBuffer().append(parseError).append(Integer.toString(i)).ToString(), i);
                             }
                         }
                     }

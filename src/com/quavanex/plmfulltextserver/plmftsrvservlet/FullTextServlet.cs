@@ -95,7 +95,7 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
                     
                     b.println(FTConstants.ping);
                 }
-                catch (Exception c)
+                catch (System.Exception c)
                 {
                     b.println(c.Message);
                 }
