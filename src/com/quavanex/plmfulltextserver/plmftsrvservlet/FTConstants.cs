@@ -6,13 +6,13 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
 {
     public class FTConstants
     {
-        public const string ping = ((string)"ping");
+        public const string ping = "ping";
         
-        public const string txtplain = ((string)"text/plain");
+        public const string txtplain = "text/plain";
         
-        public const string U8 = ((string)"UTF8");
+        public const string U8 = "UTF8";
         
-        public const string catalogEV5 = ((string)"ev5vault");
+        public const string catalogEV5 = "ev5vault";
         
         [JavaFlags(4227077)]
         [JavaThrownExceptions("1;java/lang/CloneNotSupportedException;")]

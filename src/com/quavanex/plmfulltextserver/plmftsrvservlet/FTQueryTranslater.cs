@@ -11,23 +11,23 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
     public class FTQueryTranslater
     {
         
-        public const string sqlTemplQueryStart = ((string)"select Path from scope() where CONTAINS(Contents, \'");
+        public const string sqlTemplQueryStart = "select Path from scope() where CONTAINS(Contents, \'";
         
-        public const string sqlTemplQueryEnd = ((string)"\') order by rank desc");
+        public const string sqlTemplQueryEnd = "\') order by rank desc";
         
-        public const string parseError = ((string)"Unmatched brackets / braces at position ");
+        public const string parseError = "Unmatched brackets / braces at position ";
         
         private bool _bTest = false;
         
         private static FTQueryTranslater _singleton = null;
         
-        private const char _space = ((char)32);
+        private const char _space = ' ';
         
-        private const char _quote = ((char)34);
+        private const char _quote = '"';
         
-        private const char _wordSep = ((char)39);
+        private const char _wordSep = '\'';
         
-        private static readonly char[] _simpleTokens = new char[] { _space, _quote, _wordSep, ((char)43), ((char)124), ((char)126), ((char)40), ((char)123), ((char)91), ((char)41), ((char)125), ((char)93) };
+        private static readonly char[] _simpleTokens = new char[] { _space, _quote, _wordSep, '+', '|', '~', '(', '{', '[', ')', '}', ']' };
         
         private static readonly int[] _IndexesS = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11 };
         
