@@ -40,7 +40,7 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
         public static FTQueryTranslater getTranslater(bool bTest)
         {
             if (null == _singleton)
-                _singleton = new com.quavanex.plmfulltextserver.plmftsrvservlet.FTQueryTranslater(bTest);
+                _singleton = new FTQueryTranslater(bTest);
             return _singleton;
         }
         
@@ -56,13 +56,7 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
         [JavaThrownExceptions("1;java/text/ParseException;")]
         public virtual string translateIncomingQuery(string iQuery)
         {
-            bool v = true;
-            
-            com.quavanex.plmfulltextserver.plmftsrvservlet.FTQueryTranslater u = this;
-            
             int a = StringImpl.length(iQuery);
-            
-            int b = 0;
             
             StringBuffer c = new StringBuffer();
             
@@ -74,22 +68,20 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
             
             bool f = false;
             
-            int g = StringImpl.length(iQuery);
-            
             int h = -1;
             
-            for (int i = 0; i < g; i++)
+            for (int i = 0; i < a; i++)
             {
                 char j = StringImpl.charAt(iQuery, i);
                 
                 if (j == _wordSep)
                 {
                     // Simple quotes counter : each pair of quote count for one wordsep
-                    f ^= v;
+                    f = !f;
                 }
                 else
                 {
-                    h = u.isOpeningChar(j);
+                    h = isOpeningChar(j);
                     
                     if (h != -1)
                     {
@@ -99,7 +91,7 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
                     }
                     else
                     {
-                        h = u.isClosingChar(j);
+                        h = isClosingChar(j);
                         
                         if (h != -1)
                         {
@@ -109,9 +101,7 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
                             if (h == ((Integer) e.lastElement()).intValue() + 3)
                             {
                                 // On depile
-                                int k = e.size() - 1;
-                                
-                                e.removeElementAt(k);
+                                e.removeElementAt(e.size() - 1);
                             }
                             else
                             {
@@ -128,22 +118,21 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
             
             if (f == true)
             {
-                throw new java.text.ParseException(new StringBuffer().append(parseError).append(Integer.toString(g)).ToString(), g);
+                throw new java.text.ParseException(new StringBuffer().append(parseError).append(Integer.toString(a)).ToString(), a);
             }
             
             f = false;
             
             char l = _space; // ASCII 32 = ' ' char
             int m = -1;
-            bool n = false;
             
-            for (int o = 0; o < g; o++)
+            for (int o = 0; o < a; o++)
             {
                 char p = StringImpl.charAt(iQuery, o);
                 
                 if (p == _wordSep)
                 {
-                    f ^= v;
+                    f = !f;
                     
                     if (!f)
                     {
@@ -151,7 +140,6 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
                         d.append(c.ToString());
                         d.append(_quote); // Append "
                         c = new StringBuffer();
-                        b++;
                     }
                     else if (c.length() > 0)
                     {
@@ -169,17 +157,11 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
                     {
                         if (c.length() > 0)
                         {
-                            m = u.isOperator(c.ToString());
+                            m = isOperator(c.ToString());
                             
                             if (m != -1)
                             {
-                                int q = _indexesC[m];
-                                
-                                string r = translatedTokens[q];
-                                
-                                n = true;
-                                
-                                d.append(r);
+                                d.append(translatedTokens[_indexesC[m]]);
                             }
                             else
                             {
@@ -188,21 +170,17 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
                                 d.append(_quote); // Append "
                             }
                             
-                            b++;
-                            
                             c = new StringBuffer();
                         }
                         else
                         {
-                            n = false;
-                            
                             d.append(_space); // Append ' ' ASCII 32
                         }
                     }
                 }
                 else
                 {
-                    m = u.isSimpleOperator(p);
+                    m = isSimpleOperator(p);
                     
                     if (m != -1)
                     {
@@ -250,7 +228,7 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
             
             if (_bTest == true)
             {
-                u.dumpTranslatedQuery(java.lang.System.@out, d.ToString());
+                dumpTranslatedQuery(java.lang.System.@out, d.ToString());
             }
             
             return d.ToString();
