@@ -56,56 +56,56 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
         [JavaThrownExceptions("1;java/text/ParseException;")]
         public virtual string translateIncomingQuery(string iQuery)
         {
-            int a = StringImpl.length(iQuery);
+            int length = StringImpl.length(iQuery);
             
-            StringBuffer c = new StringBuffer();
+            StringBuffer word = new StringBuffer();
             
-            StringBuffer d = new StringBuffer(Utilities.doubleToInt(1.5 * a) + 72);
+            StringBuffer statement = new StringBuffer(Utilities.doubleToInt(1.5 * length) + 72);
             
-            d.append(sqlTemplQueryStart);
+            statement.append(sqlTemplQueryStart);
             
-            Vector e = new Vector();
+            Vector openings = new Vector();
             
-            bool f = false;
+            bool bInQuotes = false;
             
-            int h = -1;
+            int bracket = -1;
             
-            for (int i = 0; i < a; i++)
+            for (int i = 0; i < length; i++)
             {
-                char j = StringImpl.charAt(iQuery, i);
+                char car = StringImpl.charAt(iQuery, i);
                 
-                if (j == _wordSep)
+                if (car == _wordSep)
                 {
                     // Simple quotes counter : each pair of quote count for one wordsep
-                    f = !f;
+                    bInQuotes = !bInQuotes;
                 }
                 else
                 {
-                    h = isOpeningChar(j);
+                    bracket = isOpeningChar(car);
                     
-                    if (h != -1)
+                    if (bracket != -1)
                     {
                         // Stack les opening chars
-                        e.addElement(new Integer(h));
-                        h = -1;
+                        openings.addElement(new Integer(bracket));
+                        bracket = -1;
                     }
                     else
                     {
-                        h = isClosingChar(j);
+                        bracket = isClosingChar(car);
                         
-                        if (h != -1)
+                        if (bracket != -1)
                         {
-                            if (e.size() == 0)
+                            if (openings.size() == 0)
                                 throw new java.text.ParseException(new StringBuffer().append(parseError).append(Integer.toString(i)).ToString(), i);
                             
-                            if (h == ((Integer) e.lastElement()).intValue() + 3)
+                            if (bracket == ((Integer) openings.lastElement()).intValue() + 3)
                             {
                                 // On depile
-                                e.removeElementAt(e.size() - 1);
+                                openings.removeElementAt(openings.size() - 1);
                             }
                             else
                             {
-                                e.removeAllElements();
+                                openings.removeAllElements();
                                 
                                 throw new java.text.ParseException(new StringBuffer().append(parseError).append(Integer.toString(i)).ToString(), i);
                             }
@@ -114,156 +114,156 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
                 }
             }
             
-            e.removeAllElements();
+            openings.removeAllElements();
             
-            if (f == true)
+            if (bInQuotes == true)
             {
-                throw new java.text.ParseException(new StringBuffer().append(parseError).append(Integer.toString(a)).ToString(), a);
+                throw new java.text.ParseException(new StringBuffer().append(parseError).append(Integer.toString(length)).ToString(), length);
             }
             
-            f = false;
+            bInQuotes = false;
             
-            char l = _space; // ASCII 32 = ' ' char
-            int m = -1;
+            char previous = _space; // ASCII 32 = ' ' char
+            int token = -1;
             
-            for (int o = 0; o < a; o++)
+            for (int i = 0; i < length; i++)
             {
-                char p = StringImpl.charAt(iQuery, o);
+                char car = StringImpl.charAt(iQuery, i);
                 
-                if (p == _wordSep)
+                if (car == _wordSep)
                 {
-                    f = !f;
+                    bInQuotes = !bInQuotes;
                     
-                    if (!f)
+                    if (!bInQuotes)
                     {
-                        d.append(_quote); // Append "
-                        d.append(c.ToString());
-                        d.append(_quote); // Append "
-                        c = new StringBuffer();
+                        statement.append(_quote); // Append "
+                        statement.append(word.ToString());
+                        statement.append(_quote); // Append "
+                        word = new StringBuffer();
                     }
-                    else if (c.length() > 0)
+                    else if (word.length() > 0)
                     {
-                        d.append(c);
-                        c = new StringBuffer();
+                        statement.append(word);
+                        word = new StringBuffer();
                     }
                 }
-                else if (p == _space)
+                else if (car == _space)
                 {
-                    if (f)
+                    if (bInQuotes)
                     {
-                        c.append(p);
+                        word.append(car);
                     }
-                    else if (l != _space)
+                    else if (previous != _space)
                     {
-                        if (c.length() > 0)
+                        if (word.length() > 0)
                         {
-                            m = isOperator(c.ToString());
+                            token = isOperator(word.ToString());
                             
-                            if (m != -1)
+                            if (token != -1)
                             {
-                                d.append(translatedTokens[_indexesC[m]]);
+                                statement.append(translatedTokens[_indexesC[token]]);
                             }
                             else
                             {
-                                d.append(_quote); // Append "
-                                d.append(c.ToString());
-                                d.append(_quote); // Append "
+                                statement.append(_quote); // Append "
+                                statement.append(word.ToString());
+                                statement.append(_quote); // Append "
                             }
                             
-                            c = new StringBuffer();
+                            word = new StringBuffer();
                         }
                         else
                         {
-                            d.append(_space); // Append ' ' ASCII 32
+                            statement.append(_space); // Append ' ' ASCII 32
                         }
                     }
                 }
                 else
                 {
-                    m = isSimpleOperator(p);
+                    token = isSimpleOperator(car);
                     
-                    if (m != -1)
+                    if (token != -1)
                     {
-                        int s = _IndexesS[m];
+                        int translatedIndex = _IndexesS[token];
                         
-                        string t = translatedTokens[s];
+                        string translated = translatedTokens[translatedIndex];
                         
-                        if ((s == 2) && (f != false))
+                        if ((translatedIndex == 2) && (bInQuotes != false))
                         {
-                            c.append(p);
+                            word.append(car);
                         }
-                        else if ((s == 5))
+                        else if ((translatedIndex == 5))
                         {
-                            c.append(t);
+                            word.append(translated);
                         }
                         else
                         {
-                            if ((l != _space) && (c.length() > 0))
+                            if ((previous != _space) && (word.length() > 0))
                             {
-                                d.append(_quote); // Append "
-                                d.append(c.ToString());
-                                d.append(_quote); // Append "
+                                statement.append(_quote); // Append "
+                                statement.append(word.ToString());
+                                statement.append(_quote); // Append "
                             }
                             
-                            d.append(t);
+                            statement.append(translated);
                             
-                            c = new StringBuffer();
+                            word = new StringBuffer();
                         }
                     }
-                    else if (p != _wordSep)
-                        c.append(p);
+                    else if (car != _wordSep)
+                        word.append(car);
                 }
                 
-                l = p;
+                previous = car;
             }
             
-            if (c.length() > 0)
+            if (word.length() > 0)
             {
-                d.append(_quote); // Append "
-                d.append(c);
-                d.append(_quote); // Append "
+                statement.append(_quote); // Append "
+                statement.append(word);
+                statement.append(_quote); // Append "
             }
             
-            d.append(sqlTemplQueryEnd);
+            statement.append(sqlTemplQueryEnd);
             
             if (_bTest == true)
             {
-                dumpTranslatedQuery(java.lang.System.@out, d.ToString());
+                dumpTranslatedQuery(java.lang.System.@out, statement.ToString());
             }
             
-            return d.ToString();
+            return statement.ToString();
         }
         
         private int isClosingChar(char car)
         {
-            int a = -1;
+            int index = -1;
             
-            for (int b = 9; (b < 12) && (a == -1); b++)
+            for (int i = 9; (i < 12) && (index == -1); i++)
             {
                 
-                if (car == _simpleTokens[b])
+                if (car == _simpleTokens[i])
                 {
-                    a = b;
+                    index = i;
                 }
             }
             
-            return a;
+            return index;
         }
         
         private int isOpeningChar(char car)
         {
-            int a = -1;
+            int index = -1;
             
-            for (int b = 6; (b < 9) && (a == -1); b++)
+            for (int i = 6; (i < 9) && (index == -1); i++)
             {
                 
-                if (car == _simpleTokens[b])
+                if (car == _simpleTokens[i])
                 {
-                    a = b;
+                    index = i;
                 }
             }
             
-            return a;
+            return index;
         }
         
         private void dumpTranslatedQuery(java.io.PrintStream @out, string iStatement)
@@ -273,31 +273,31 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
         
         private int isOperator(string iString)
         {
-            int a = -1;
+            int index = -1;
             
-            for (int b = 0; (b < _complexTokens.Length) && (a == -1); b++)
+            for (int i = 0; (i < _complexTokens.Length) && (index == -1); i++)
             {
-                if (iString.Equals(_complexTokens[b]))
-                    a = b;
+                if (iString.Equals(_complexTokens[i]))
+                    index = i;
             }
             
-            return a;
+            return index;
         }
         
         private int isSimpleOperator(char car)
         {
-            int a = -1;
+            int index = -1;
             
-            for (int b = 0; (b < _simpleTokens.Length) && (a == -1); b++)
+            for (int i = 0; (i < _simpleTokens.Length) && (index == -1); i++)
             {
                 
-                if (car == _simpleTokens[b])
+                if (car == _simpleTokens[i])
                 {
-                    a = b;
+                    index = i;
                 }
             }
             
-            return a;
+            return index;
         }
         
         [JavaThrownExceptions("1;java/lang/CloneNotSupportedException;")]
