@@ -30,8 +30,6 @@ namespace com.ms.vjsharp.lang
         public static int length(string s) { return s.Length; }
 
         public static char charAt(string s, int index) { return s[index]; }
-
-        public static string toString(string s) { return s; }
     }
 
     // java.lang.Object's methods, on .NET objects.

@@ -16,92 +16,92 @@ namespace com.quavanex.plmfulltextserver.plmftsrvservlet
         [JavaThrownExceptions("1;java/lang/Exception;")]
         private void ping(string iCatalog)
         {
-            com.quavanex.catjsystem.catjdbc.Connection a = null;
+            com.quavanex.catjsystem.catjdbc.Connection connection = null;
             
-            com.quavanex.catjsystem.catjdbc.Statement b = null;
+            com.quavanex.catjsystem.catjdbc.Statement statement = null;
             
             try
             {
-                StringBuffer c = new StringBuffer("jdbc:mis:");
+                StringBuffer url = new StringBuffer("jdbc:mis:");
                 
-                c.append(iCatalog);
+                url.append(iCatalog);
                 
-                a = com.quavanex.catjsystem.catjdbc.DriverManager.getConnection(c.ToString(), "", "");
+                connection = com.quavanex.catjsystem.catjdbc.DriverManager.getConnection(url.ToString(), "", "");
                 
-                b = a.createStatement();
+                statement = connection.createStatement();
                 
-                string d = "select Path from scope() where FREETEXT(Contents, \'zorglub\')";
+                string query = "select Path from scope() where FREETEXT(Contents, \'zorglub\')";
                 
-                b.executeQuery(StringImpl.toString(d));
+                statement.executeQuery(query);
             }
             finally
             {
-                if (null != b)
-                    b.close();
-                if (null != a)
-                    a.close();
+                if (null != statement)
+                    statement.close();
+                if (null != connection)
+                    connection.close();
             }
         }
         
         [JavaThrownExceptions("1;java/lang/Exception;")]
         private void search(string iCatalog, string iQuery, java.io.PrintStream iOut)
         {
-            com.quavanex.catjsystem.catjdbc.Connection a = null;
+            com.quavanex.catjsystem.catjdbc.Connection connection = null;
             
-            com.quavanex.catjsystem.catjdbc.Statement b = null;
+            com.quavanex.catjsystem.catjdbc.Statement statement = null;
             
             try
             {
-                string d = FTQueryTranslater.getTranslater(false).translateIncomingQuery(iQuery);
+                string sql = FTQueryTranslater.getTranslater(false).translateIncomingQuery(iQuery);
                 
-                a = com.quavanex.catjsystem.catjdbc.DriverManager.getConnection(new StringBuffer("jdbc:mis:").append(iCatalog).ToString(), "", "");
+                connection = com.quavanex.catjsystem.catjdbc.DriverManager.getConnection(new StringBuffer("jdbc:mis:").append(iCatalog).ToString(), "", "");
                 
-                b = a.createStatement();
+                statement = connection.createStatement();
                 
-                com.quavanex.catjsystem.catjdbc.ResultSet e = b.executeQuery(d);
+                com.quavanex.catjsystem.catjdbc.ResultSet results = statement.executeQuery(sql);
                 
-                while (e.next())
-                    iOut.println(e.getString(1));
+                while (results.next())
+                    iOut.println(results.getString(1));
             }
-            catch (java.text.ParseException f)
+            catch (java.text.ParseException e)
             {
-                iOut.println(f.Message);
+                iOut.println(e.Message);
             }
             finally
             {
-                if (null != b)
-                    b.close();
-                if (null != a)
-                    a.close();
+                if (null != statement)
+                    statement.close();
+                if (null != connection)
+                    connection.close();
             }
         }
         
         [JavaThrownExceptions("1;java/lang/Exception;")]
         public override void doGet(javax.servlet.http.HttpServletRequest request, javax.servlet.http.HttpServletResponse response)
         {
-            string a = request.getParameter("query");
+            string query = request.getParameter("query");
             
             response.setContentType(FTConstants.txtplain);
             
             response.setCharacterEncoding(FTConstants.U8);
             
-            java.io.PrintStream b = response.getWriter();
+            java.io.PrintStream output = response.getWriter();
             
-            if (FTConstants.ping.Equals(a))
+            if (FTConstants.ping.Equals(query))
             {
                 try
                 {
                     ping(FTConstants.catalogEV5);
                     
-                    b.println(FTConstants.ping);
+                    output.println(FTConstants.ping);
                 }
-                catch (System.Exception c)
+                catch (System.Exception e)
                 {
-                    b.println(c.Message);
+                    output.println(e.Message);
                 }
             }
             else
-                search(FTConstants.catalogEV5, a, b);
+                search(FTConstants.catalogEV5, query, output);
         }
         
         public FullTextServlet()
